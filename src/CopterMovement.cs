@@ -45,7 +45,7 @@ public class CopterMovement : MonoBehaviour {
 		objExits = false;
 		cargoObjects = new List<GameObject> ();
 		score = 0;
-		copterNumber = 1;
+		copterNumber = PlayerPrefs.GetInt ("Helicopter", 0);
 	}
 	// Update is called once per frame
 	void Update () {

@@ -1,6 +1,5 @@
-// Stand-in for the Unity engine, which cannot run here and is not rebuilt: the types and
-// members that the scripts in src/ call, kept as plain state (no rendering, physics or
-// sound), a loaded scene of GameObjects, and Engine, the frame loop that the host drives.
+// Stand-in for the Unity engine, which is not rebuilt: the members that src/ calls, as plain
+// state (no rendering, physics or sound), and Engine, the frame loop that the host drives.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -39,12 +38,7 @@ namespace UnityEngine {
 
 		public static void Destroy (Object obj) { Engine.Remove ((GameObject)obj); }
 
-		public static T FindObjectOfType<T> () {
-			return Engine.objects.Where (o => o.activeInHierarchy).Select (o => o.GetComponent<T> ()).FirstOrDefault (c => c != null);
-		}
-
-		// Copies the object, its children and their components; references inside the copy are
-		// pointed at the copy's own objects, as Unity does.
+		// References inside the copy point at the copy's own objects, as in Unity.
 		public static Object Instantiate (Object original, Vector3 position, Quaternion rotation) {
 			Dictionary<object, object> copies = new Dictionary<object, object> ();
 			GameObject copy = ((GameObject)original).Copy (null, copies);
@@ -112,9 +106,7 @@ namespace UnityEngine {
 				return (Component)(copies [c] = n);
 			}).ToList ();
 			copy.transform.children = new List<Transform> ();
-			copy.transform.parent = null;
-			if (parent != null)
-				copy.transform.SetParent (parent);
+			parent?.children.Add (copy.transform);
 			Engine.objects.Add (copy);
 			foreach (Transform child in transform.children)
 				child.gameObject.Copy (copy.transform, copies);
@@ -258,7 +250,7 @@ namespace UnityEngine {
 		public static void Log (object message) { Console.WriteLine (message); }
 	}
 
-	// The host's side: the loaded scene, the builders of the scenes, and one frame at a time.
+	// The host's side: the loaded scene, the scenes' builders, and the frame loop.
 	public static class Engine {
 		public static readonly List<GameObject> objects = new List<GameObject> ();
 		public static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action> ();

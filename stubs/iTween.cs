@@ -1,6 +1,5 @@
-// Small working replacement for the iTween plugin, written from its callers in src/:
-// MoveBy moves an object linearly by "x" over "time" seconds with the frames, looping when
-// asked; PutOnPath puts an object at a fraction of the way along straight segments.
+// Small working replacement for the iTween plugin, written from its callers in src/: a linear
+// MoveBy along x, looping when asked, and PutOnPath along straight segments.
 using System;
 using System.Collections;
 using UnityEngine;
