@@ -105,16 +105,16 @@ public static class Program {
 	}
 
 	static void Menu () {
-		new GameObject ("Main Camera").AddComponent<AudioSource> ().loop = true;
-		new GameObject ("Music").AddComponent<Image> ();
-		menuButton menu = new GameObject ("Menu").AddComponent<menuButton> ();
+		Make ("Main Camera").AddComponent<AudioSource> ().loop = true;
+		Make ("Music").AddComponent<Image> ();
+		menuButton menu = Make ("Menu").AddComponent<menuButton> ();
 		menu.MusicOn = new Sprite { name = "MusicOn" };
 		menu.MusicOff = new Sprite { name = "MusicOff" };
 	}
 
 	static void Shop () {
 		Make ("Coins").AddComponent<Text> ();
-		BuyButtonCLicked shop = new GameObject ("Shop").AddComponent<BuyButtonCLicked> ();
+		BuyButtonCLicked shop = Make ("Shop").AddComponent<BuyButtonCLicked> ();
 		shop.productName = new[] { "Copter0", "Copter1", "Copter2", "Copter3" };
 		shop.coinsRequired = new[] { 0, 500, 1500, 3000 };
 		for (int i = 1; i < 4; i++) {
@@ -126,7 +126,7 @@ public static class Program {
 
 	static void Store () {
 		Make ("Coins").AddComponent<Text> ();
-		new GameObject ("Store").AddComponent<BuyButtonsClicked> ();
+		Make ("Store").AddComponent<BuyButtonsClicked> ();
 	}
 
 	static void Game () {

@@ -106,7 +106,8 @@ namespace UnityEngine {
 				return (Component)(copies [c] = n);
 			}).ToList ();
 			copy.transform.children = new List<Transform> ();
-			parent?.children.Add (copy.transform);
+			if (parent != null)
+				copy.transform.SetParent (parent);
 			Engine.objects.Add (copy);
 			foreach (Transform child in transform.children)
 				child.gameObject.Copy (copy.transform, copies);
