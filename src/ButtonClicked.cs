@@ -42,7 +42,9 @@ public class ButtonClicked : MonoBehaviour {
 			GameObject.Find ("PauseCanvas").GetComponent <Canvas>().enabled = true;
 		} else if (index == 7) {
 			Time.timeScale = 1;
-			GameObject.Find ("ButtonClicked").GetComponent<AudioSource> ().Play ();
+			if (menuButton.musicStatus == 0) {
+				GameObject.Find ("ButtonClicked").GetComponent<AudioSource> ().Play ();
+			}
 			GameObject.Find ("HUDCanvas").GetComponent <Canvas>().enabled = true;
 			GameObject.Find ("PauseCanvas").GetComponent <Canvas>().enabled = false;
 			StartCoroutine ("reActicateTouch");
