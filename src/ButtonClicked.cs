@@ -9,7 +9,7 @@ public class ButtonClicked : MonoBehaviour {
 	void Start () {
 		int gameScene = PlayerPrefs.GetInt ("GameScene", 0);
 		int helicopter = PlayerPrefs.GetInt ("Helicopter", 0);
-		copter [helicopter].gameObject.SetActive (true);
+		copter [helicopter].SetActive (true);
 		if (gameScene == 0) {
 			GameObject.Find ("Chopper").GetComponent <Animator>().enabled = true;
 			GameObject.Find ("Main Camera").GetComponent <CameraScript>().enabled = false;

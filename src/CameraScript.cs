@@ -7,6 +7,6 @@ public class CameraScript : MonoBehaviour {
 	}
 	// Update is called once per frame
 	void Update () {
-		this.transform.position = new Vector3 (this.transform.position.x, GameObject.FindGameObjectWithTag ("CopterFollow").gameObject.transform.position.y, this.transform.position.z);
+		this.transform.position = new Vector3 (this.transform.position.x, GameObject.FindGameObjectWithTag ("CopterFollow").transform.position.y, this.transform.position.z);
 	}
 }

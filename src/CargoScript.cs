@@ -10,7 +10,6 @@ public class CargoScript : MonoBehaviour {
 	void Start () {
 		Chartboost.cacheInterstitial(CBLocation.HomeScreen);
 		noOfCargoFallen = 0;
-		string applicationID = "YOUR_AD_UNIT_ID";
 	}
 	// Update is called once per frame
 	void Update () {}

@@ -13,7 +13,7 @@ public class CoinMovement : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		score = PlayerPrefs.GetInt ("Coins", 0);
-		waypointArray [2] = GameObject.FindGameObjectWithTag ("lastObjectForPath").gameObject.transform;
+		waypointArray [2] = GameObject.FindGameObjectWithTag ("lastObjectForPath").transform;
 		StartCoroutine ("followPath");
 	}	
 	// Update is called once per frame
@@ -24,7 +24,7 @@ public class CoinMovement : MonoBehaviour {
 		while(true){
 			yield return new WaitForSeconds(delay);
 			currentPathPercent += (percentsPerSecond * 0.05f);
-			iTween.PutOnPath (this.transform.transform.gameObject, waypointArray, currentPathPercent);
+			iTween.PutOnPath (this.gameObject, waypointArray, currentPathPercent);
 		}
 	}
 		

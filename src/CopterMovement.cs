@@ -59,7 +59,7 @@ public class CopterMovement : MonoBehaviour {
 			}
 		}
 		if (objExits == true && obj != null) {
-			if (obj.gameObject.GetComponent<Rigidbody2D>().velocity.y >= -0.1f) {
+			if (obj.GetComponent<Rigidbody2D>().velocity.y >= -0.1f) {
 				objExits = false;
 				float rotationAngle = obj.transform.localEulerAngles.z;
 				rotationAngle = (rotationAngle > 180) ? rotationAngle - 360 : rotationAngle;
@@ -71,7 +71,7 @@ public class CopterMovement : MonoBehaviour {
 					enableSmokeAnm (rotationAngle);
 				} else {
 					GameObject lastPreviousObj = cargoObjects [cargoObjects.Count - 2];
-					if ((obj.gameObject.transform.position.x < (lastPreviousObj.gameObject.transform.position.x - 0.2f)) || (obj.gameObject.transform.position.x > (lastPreviousObj.gameObject.transform.position.x + 0.2f))) {
+					if ((obj.transform.position.x < (lastPreviousObj.transform.position.x - 0.2f)) || (obj.transform.position.x > (lastPreviousObj.transform.position.x + 0.2f))) {
 						StartCoroutine ("enableScore");
 					} else {
 						enableSmokeAnm (rotationAngle);
@@ -99,9 +99,9 @@ public class CopterMovement : MonoBehaviour {
 			GetComponent<AudioSource> ().Play ();
 		}
 		GameObject cargoContainer = GameObject.Find ("CargoContainer");
-		obj = Instantiate (cargoPrefab, cargoContainer.gameObject.transform.position, Quaternion.identity) as GameObject;
-		obj.GetComponent <Renderer> ().material.mainTexture = cargoContainer.gameObject.GetComponent <Renderer>().material.mainTexture;
-		obj.transform.localScale = cargoContainer.gameObject.transform.lossyScale;
+		obj = Instantiate (cargoPrefab, cargoContainer.transform.position, Quaternion.identity) as GameObject;
+		obj.GetComponent <Renderer> ().material.mainTexture = cargoContainer.GetComponent <Renderer>().material.mainTexture;
+		obj.transform.localScale = cargoContainer.transform.lossyScale;
 		cargoObjects.Add (obj);
 		yield return new WaitForSeconds (0.5f);
 		objExits = true;
@@ -136,12 +136,12 @@ public class CopterMovement : MonoBehaviour {
 		if (obj != null) {
 			float angle = obj.transform.localEulerAngles.z;
 			angle = (angle > 180) ? angle - 360 : angle;
-			if (obj.gameObject.GetComponent<Rigidbody2D>().velocity.y >= -1.0f
+			if (obj.GetComponent<Rigidbody2D>().velocity.y >= -1.0f
 				&& angle <= 4 && angle > -4) {
 				for (int i = 2; i < 5; i++) {
-					obj.gameObject.transform.GetChild (i).GetComponent<Animator> ().enabled = true;
-					obj.gameObject.transform.GetChild (i).GetComponent<SpriteRenderer> ().enabled = true;
-					obj.gameObject.transform.GetChild (i).GetComponent<CoinMovement> ().enabled = true;
+					obj.transform.GetChild (i).GetComponent<Animator> ().enabled = true;
+					obj.transform.GetChild (i).GetComponent<SpriteRenderer> ().enabled = true;
+					obj.transform.GetChild (i).GetComponent<CoinMovement> ().enabled = true;
 				}
 			}
 			enableDefaultCargo ();
@@ -159,13 +159,13 @@ public class CopterMovement : MonoBehaviour {
 	}
 
 	void enableAnimation(int childIndex, GameObject obj){
-		obj.gameObject.transform.GetChild (childIndex).GetComponent<Animator> ().enabled = true;
-		obj.gameObject.transform.GetChild (childIndex).GetComponent<SpriteRenderer> ().enabled = true;
+		obj.transform.GetChild (childIndex).GetComponent<Animator> ().enabled = true;
+		obj.transform.GetChild (childIndex).GetComponent<SpriteRenderer> ().enabled = true;
 	}
 		
 
 	IEnumerator smokeAnimationDisabled(){
 		yield return new WaitForSeconds (0.5f);
-		obj.gameObject.transform.GetChild (0).GetComponent<SpriteRenderer> ().enabled = false;
-		obj.gameObject.transform.GetChild (1).GetComponent<SpriteRenderer> ().enabled = false;
+		obj.transform.GetChild (0).GetComponent<SpriteRenderer> ().enabled = false;
+		obj.transform.GetChild (1).GetComponent<SpriteRenderer> ().enabled = false;
 	}}

@@ -71,7 +71,6 @@ namespace UnityEngine {
 		}
 
 		public Transform transform { get { return (Transform)components [0]; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeInHierarchy { get { return !destroyed && activeSelf && (transform.parent is null || transform.parent.gameObject.activeInHierarchy); } }
 		public void SetActive (bool value) { activeSelf = value; }
 
