@@ -47,7 +47,7 @@ public class ButtonClicked : MonoBehaviour {
 			}
 			GameObject.Find ("HUDCanvas").GetComponent <Canvas>().enabled = true;
 			GameObject.Find ("PauseCanvas").GetComponent <Canvas>().enabled = false;
-			StartCoroutine ("reActicateTouch");
+			StartCoroutine ("reActivateTouch");
 
 		} else {
 			Time.timeScale = 1;
@@ -55,7 +55,7 @@ public class ButtonClicked : MonoBehaviour {
 		}
 	}
 
-	IEnumerator reActicateTouch(){
+	IEnumerator reActivateTouch(){
 		yield return new WaitForSeconds (0.2f);
 		CopterMovement.gameOn = true;
 	}

@@ -8,11 +8,11 @@ public class CopterMovement : MonoBehaviour {
 
 	public AudioClip clip;
 	public static float speed = 2f;
-	private float poistive;
+	private float positive;
 	public static int score;
 	private GameObject obj;
 	public static bool  gameOn;
-	private static bool objExits;
+	private static bool objExists;
 	public List <GameObject> cargoObjects;
 	[Header("Animator For Fan")]
 	public Animator[] animFanFront;
@@ -42,7 +42,7 @@ public class CopterMovement : MonoBehaviour {
 			sr.enabled = true;
 		}
 		gameOn = true;
-		objExits = false;
+		objExists = false;
 		cargoObjects = new List<GameObject> ();
 		score = 0;
 		copterNumber = PlayerPrefs.GetInt ("Helicopter", 0);
@@ -58,9 +58,9 @@ public class CopterMovement : MonoBehaviour {
 				}
 			}
 		}
-		if (objExits == true && obj != null) {
+		if (objExists == true && obj != null) {
 			if (obj.GetComponent<Rigidbody2D>().velocity.y >= -0.1f) {
-				objExits = false;
+				objExists = false;
 				float rotationAngle = obj.transform.localEulerAngles.z;
 				rotationAngle = (rotationAngle > 180) ? rotationAngle - 360 : rotationAngle;
 				if (cargoObjects.Count == 1) {
@@ -104,10 +104,10 @@ public class CopterMovement : MonoBehaviour {
 		obj.transform.localScale = cargoContainer.transform.lossyScale;
 		cargoObjects.Add (obj);
 		yield return new WaitForSeconds (0.5f);
-		objExits = true;
+		objExists = true;
 	}
 
-	IEnumerator tranlateCopter(){
+	IEnumerator raiseCopter(){
 		int translate = 0;
 		while (translate < 5) {
 			this.transform.position +=  new Vector3 (0, translateCopter, 0);
@@ -152,7 +152,7 @@ public class CopterMovement : MonoBehaviour {
 	void enableDefaultCargo(){
 		GameObject.FindGameObjectWithTag ("Cargo").GetComponent <MeshRenderer>().enabled = true;
 		if (score >= 1) {
-			StartCoroutine ("tranlateCopter");
+			StartCoroutine ("raiseCopter");
 		}
 		score++;
 		GameObject.Find ("Score").GetComponent <Text> ().text = "" + score;
