@@ -8,11 +8,11 @@ public class CoinMovement : MonoBehaviour {
 	public Transform[] waypointArray;
 	private float currentPathPercent = 0;
 	private float percentsPerSecond = 0.3f;
-	private static int score;
+	private static int coins;
 	public float delay;
 	// Use this for initialization
 	void Start () {
-		score = PlayerPrefs.GetInt ("Coins", 0);
+		coins = PlayerPrefs.GetInt ("Coins", 0);
 		waypointArray [2] = GameObject.FindGameObjectWithTag ("lastObjectForPath").transform;
 		StartCoroutine ("followPath");
 	}	
@@ -32,12 +32,12 @@ public class CoinMovement : MonoBehaviour {
 
 		Debug.Log ("name " + coll.gameObject.name);
 		if (coll.gameObject.name == "lastPathForCoin") {
-			score++;
+			coins++;
 			if (menuButton.musicStatus == 0) {
 				GameObject.Find ("Main Camera").GetComponent <AudioSource> ().Play ();
 			}
-			PlayerPrefs.SetInt ("Coins", score);
-			GameObject.Find ("Coins").GetComponent <Text>().text = "" + score;
+			PlayerPrefs.SetInt ("Coins", coins);
+			GameObject.Find ("Coins").GetComponent <Text>().text = "" + coins;
 			Destroy (this.gameObject);
 		} 
 	}
