@@ -99,7 +99,7 @@ public class CopterMovement : MonoBehaviour {
 			GetComponent<AudioSource> ().Play ();
 		}
 		GameObject cargoContainer = GameObject.Find ("CargoContainer");
-		obj = Instantiate (cargoPrefab, cargoContainer.transform.position, Quaternion.identity) as GameObject;
+		obj = Instantiate (cargoPrefab, cargoContainer.transform.position, Quaternion.identity);
 		obj.GetComponent <Renderer> ().material.mainTexture = cargoContainer.GetComponent <Renderer>().material.mainTexture;
 		obj.transform.localScale = cargoContainer.transform.lossyScale;
 		cargoObjects.Add (obj);

@@ -39,9 +39,9 @@ namespace UnityEngine {
 		public static void Destroy (Object obj) { Engine.Remove ((GameObject)obj); }
 
 		// References inside the copy point at the copy's own objects, as in Unity.
-		public static Object Instantiate (Object original, Vector3 position, Quaternion rotation) {
+		public static T Instantiate<T> (T original, Vector3 position, Quaternion rotation) where T : Object {
 			Dictionary<object, object> copies = new Dictionary<object, object> ();
-			GameObject copy = ((GameObject)original).Copy (null, copies);
+			GameObject copy = ((GameObject)(Object)original).Copy (null, copies);
 			foreach (Component c in copies.Values.OfType<Component> ())
 				foreach (FieldInfo field in c.GetType ().GetFields (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) {
 					object value = field.GetValue (c);
@@ -55,7 +55,7 @@ namespace UnityEngine {
 						field.SetValue (c, copies [value]);
 				}
 			copy.transform.position = position;
-			return copy;
+			return (T)(Object)copy;
 		}
 	}
 
